@@ -36,6 +36,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
             nalist.Add("강우리나라가강우리나라다강우리나라가 만세다 만세다も" + "も" + "나も" + "유");
             nalist.Add("강2も" + "sdfも" + "나も" + "유");
             nalist.Add("강2も" + "sdfsdも" + "나も" + "유");
+            make_line_set_field_load_db3(nalist, "table.hwp", false, 0, "", "", "", "");
         }
 
         private void button2_Click(object sender, EventArgs e)
