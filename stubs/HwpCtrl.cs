@@ -377,7 +377,7 @@ namespace AxHWPCONTROLLib
                 case "TableCellBlock": Select(row, col, row, col, false); break;
                 case "TableCellBlockExtendAbs": Select(row, col, row, col, true); break;
                 case "TableCellBlockCol": Select(0, col, Grid.Count - 1, col, false); break;
-                case "TableCellBlockRow": Select(row, 0, row, Grid[row].Length - 1, false); break;
+                case "TableCellBlockRow": Select(row, 0, LastRowOfCell(), Grid[row].Length - 1, false); break;
                 case "Cut":
                     foreach (Cell x in Selected()) { x.Text = ""; }
                     break;
@@ -458,10 +458,10 @@ namespace AxHWPCONTROLLib
             return cell.Attrs.TryGetValue("Width", out w) ? int.Parse(w) : 0;
         }
 
-        /// <summary>Puts the set's plain items on every selected cell.</summary>
-        void Apply(DHwpParameterSet set)
+        /// <summary>Puts the set's plain items on the cells given, or else on every selected cell.</summary>
+        void Apply(DHwpParameterSet set, IEnumerable<Cell> cells = null)
         {
-            foreach (Cell cell in Selected())
+            foreach (Cell cell in cells ?? Selected())
             {
                 foreach (KeyValuePair<string, object> kv in set.Items.Where(kv => !(kv.Value is DHwpParameterSet)))
                 {
@@ -499,7 +499,12 @@ namespace AxHWPCONTROLLib
                 }
             }
             else if (action == "CellFill") { Apply((DHwpParameterSet)set.Items["FillAttr"]); }
-            else if (action == "CellBorder") { Apply(set); }
+            else if (action == "CellBorder")
+            {
+                // BorderWidthBottom is the bottom edge of the selection.
+                int bottom = block == null ? LastRowOfCell() : Math.Max(block[0], block[2]);
+                Apply(set, Selected().Where(c => Grid[bottom].Contains(c)));
+            }
         }
 
         public DHwpParameterSet CellShape
