@@ -1145,7 +1145,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
             {
                 return false;
             }
-            bookdir = bookdir + "\\";
+            bookdir = bookdir + Path.DirectorySeparatorChar;
 
             bool nextwhile = false;
             // Inserting changes the control list, so the walk restarts from HeadCtrl after each
@@ -1200,7 +1200,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
             {
                 return false;
             }
-            bookdir = bookdir + "\\";
+            bookdir = bookdir + Path.DirectorySeparatorChar;
             try
             {
                 for (HWPCONTROLLib.DHwpCtrlCode cCrt = axHwpCtrl.HeadCtrl; cCrt != null; cCrt = cCrt.Next)

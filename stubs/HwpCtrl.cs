@@ -398,7 +398,10 @@ namespace AxHWPCONTROLLib
                 case "TableResizeUp": Body[pos].Heights[row] -= ResizeStep; break;
                 case "BreakPage": Put(new List<Block> { new Block { Kind = "pagebreak" } }); break;
                 case "DeleteBack":
-                    if (row < 0 && pos > 0) { Body.RemoveAt(--pos); }
+                    // One character of a line, or else the whole element, before a caret that stands between elements.
+                    Cell line = row < 0 && pos > 0 && Body[pos - 1].Kind == "p" ? Body[pos - 1].Grid[0][0] : null;
+                    if (line != null && line.Text != "") { line.Text = line.Text.Substring(0, line.Text.Length - 1); }
+                    else if (row < 0 && pos > 0) { Body.RemoveAt(--pos); }
                     break;
                 default: return false;
             }
