@@ -7,9 +7,6 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu.Tests
 {
     public class BookmarkTests : WorkDir
     {
-        readonly Form1 helper = new Form1(0);
-        readonly AxHwpCtrl ctrl = new AxHwpCtrl();
-
         public BookmarkTests()
         {
             Write("doc.hwp", "<p>head</p><bookmark name=\"#baa.hwp\" /><p>mid</p><bookmark name=\"#bab.hwp\" />"

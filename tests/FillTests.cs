@@ -11,9 +11,6 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu.Tests
 {
     public class FillTests : WorkDir
     {
-        readonly Form1 helper = new Form1(0);
-        readonly AxHwpCtrl ctrl = new AxHwpCtrl();
-
         /// <summary>hdb\t.hwp: a directive field, then a table with rows "0_0", a second row, and the extra row.</summary>
         static void Template(string directive, int columns, string extraRow = "")
         {

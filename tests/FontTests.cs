@@ -8,7 +8,6 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu.Tests
 {
     public class FontTests : WorkDir
     {
-        readonly Form1 helper = new Form1(0);
         const string Faces = "F0レF1レF2レF3レF4";
 
         static string Directives(string file)
@@ -43,7 +42,6 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu.Tests
         [Fact]
         public void ColoursAndAlignmentChooseTheirBranch()
         {
-            AxHwpCtrl ctrl = new AxHwpCtrl();
             Assert.True(helper.set_font_gongtong(Directives("d.hwp"), Faces, 0, 128, "2", ctrl));
             string[] cells = Cells("d.hwp");
             Assert.Equal(new[] { "##2c:F2:0::", "#$0d:F3:1:128:", "g::::Left" }, new[] { cells[2], cells[3], cells[8] });
@@ -61,7 +59,6 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu.Tests
         [Fact]
         public void AMissingFaceNameOrFileListGivesFalse()
         {
-            AxHwpCtrl ctrl = new AxHwpCtrl();
             Assert.False(helper.set_font_gongtong(Directives("d.hwp"), "F0レF1レF2レF3", -1, -1, "", ctrl));
             Assert.False(helper.set_font_gongtong(new List<string>(), Faces, -1, -1, "", ctrl));
         }

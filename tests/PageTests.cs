@@ -8,8 +8,6 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu.Tests
 {
     public class PageTests : WorkDir
     {
-        readonly Form1 helper = new Form1(0);
-
         static List<string> Changed(List<string> before, List<string> after)
         {
             return Enumerable.Range(0, 10).Where(i => before[i] != after[i]).Select(i => i + "=" + after[i]).ToList();
@@ -32,7 +30,6 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu.Tests
         [Fact]
         public void SetPageBlankConvertsMillimetresAndLeavesEmptyOrNegativeItems()
         {
-            AxHwpCtrl ctrl = new AxHwpCtrl();
             List<string> start = helper.get_page_blank_info(ctrl);
             Assert.Equal(new[] { "8504", "8504", "5668", "4252", "4252", "4252", "0", "0", "59528", "84188" }, start);
 
@@ -62,7 +59,6 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu.Tests
                 Assert.Equal("1000", form.get_page_blank_info("page.hwp")[0]);
             }
 
-            AxHwpCtrl ctrl = new AxHwpCtrl();
             List<string> start = helper.get_page_blank_info(ctrl);
             helper.set_page_blank_hunit(ctrl, "1", "-1", "-1", "-1", "-1", "-1", "7", "1", "-1", "-1");
             helper.set_page_blank_hunit(ctrl, -1, -1, 3, -1, -1, -1, -1, -1, -1, -1);

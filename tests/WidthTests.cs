@@ -8,9 +8,6 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu.Tests
 {
     public class WidthTests : WorkDir
     {
-        readonly Form1 helper = new Form1(0);
-        readonly AxHwpCtrl ctrl = new AxHwpCtrl();
-
         /// <summary>A table of two rows with columns 10000, 20000 and 30000 wide, after the directive field.</summary>
         static string Table(string file, string directive)
         {

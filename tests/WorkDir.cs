@@ -13,6 +13,9 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu.Tests
     {
         readonly string start = Environment.CurrentDirectory;
         protected readonly string Dir = Path.Combine(Path.GetTempPath(), "hwptest" + Guid.NewGuid().ToString("N"));
+        /// <summary>Form1 as other code uses it, with a control of its own.</summary>
+        protected readonly Form1 helper = new Form1(0);
+        protected readonly AxHWPCONTROLLib.AxHwpCtrl ctrl = new AxHWPCONTROLLib.AxHwpCtrl();
 
         protected WorkDir()
         {
