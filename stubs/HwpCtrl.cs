@@ -160,12 +160,12 @@ namespace AxHWPCONTROLLib
         public void Clear(int option)
         {
             Body = new List<Block>();
-            page = PageItems.Select((k, i) => new { k, v = PageDefaults[i] }).ToDictionary(p => p.k, p => p.v);
+            page = Enumerable.Range(0, PageItems.Length).ToDictionary(i => PageItems[i], i => PageDefaults[i]);
             path = null;
             format = "HWP";
             pos = 0;
             row = -1;
-            block = null;
+            Drop();
         }
 
         public bool Open(string file)
@@ -272,8 +272,7 @@ namespace AxHWPCONTROLLib
                     if (c >= 0)
                     {
                         pos = i;
-                        block = null;
-                        extend = false;
+                        Drop();
                         Go(r, c);
                         return true;
                     }
@@ -296,6 +295,12 @@ namespace AxHWPCONTROLLib
             col = c;
             if (extend) { block[2] = r; block[3] = c; }
             else { block = null; }
+        }
+
+        void Drop()
+        {
+            block = null;
+            extend = false;
         }
 
         void Select(int r0, int c0, int r1, int c1, bool extendMoves)
@@ -333,14 +338,14 @@ namespace AxHWPCONTROLLib
             Body.InsertRange(at, blocks);
             pos = at + blocks.Count;
             row = -1;
-            block = null;
+            Drop();
         }
 
         public bool MovePos(int movepos = 0, object para = null, object position = null)
         {
             pos = movepos == 3 ? Body.Count : 0;
             row = -1;
-            block = null;
+            Drop();
             return true;
         }
 
@@ -391,8 +396,7 @@ namespace AxHWPCONTROLLib
                             if (cells.Contains(cellRow[i])) { cellRow[i] = cells[0]; }
                         }
                     }
-                    block = null;
-                    extend = false;
+                    Drop();
                     break;
                 case "TableResizeDown": Body[pos].Heights[row] += ResizeStep; break;
                 case "TableResizeUp": Body[pos].Heights[row] -= ResizeStep; break;
@@ -440,7 +444,7 @@ namespace AxHWPCONTROLLib
         {
             pos = (int)set.Items["Para"];
             row = -1;
-            block = null;
+            Drop();
             return true;
         }
 
