@@ -79,6 +79,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu.Tests
                 List<string> page = form.get_page_blank_info(from);
 
                 Assert.True(form.set_page_blank_from_file(from, Table("to.hwp", "#$21_0^2_0"), true, true));
+                Assert.Equal("", ((AxHwpCtrl)form.Controls["axHwpCtrl1"]).GetFieldList());
                 ctrl.Open("to.hwp");
                 Assert.Equal(page, helper.get_page_blank_info(ctrl));
                 Assert.Equal(new[] { 10000, 24000, 36000, 10000, 24000, 36000 }, Widths("to.hwp"));
