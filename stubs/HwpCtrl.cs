@@ -163,9 +163,7 @@ namespace AxHWPCONTROLLib
             page = Enumerable.Range(0, PageItems.Length).ToDictionary(i => PageItems[i], i => PageDefaults[i]);
             path = null;
             format = "HWP";
-            pos = 0;
-            row = -1;
-            Drop();
+            Between(0);
         }
 
         public bool Open(string file)
@@ -336,16 +334,20 @@ namespace AxHWPCONTROLLib
         {
             int at = row < 0 ? pos : pos + 1;
             Body.InsertRange(at, blocks);
-            pos = at + blocks.Count;
+            Between(at + blocks.Count);
+        }
+
+        /// <summary>Puts the caret before Body[at].</summary>
+        void Between(int at)
+        {
+            pos = at;
             row = -1;
             Drop();
         }
 
         public bool MovePos(int movepos = 0, object para = null, object position = null)
         {
-            pos = movepos == 3 ? Body.Count : 0;
-            row = -1;
-            Drop();
+            Between(movepos == 3 ? Body.Count : 0);
             return true;
         }
 
@@ -442,9 +444,7 @@ namespace AxHWPCONTROLLib
 
         public bool SetPosBySet(DHwpParameterSet set)
         {
-            pos = (int)set.Items["Para"];
-            row = -1;
-            Drop();
+            Between((int)set.Items["Para"]);
             return true;
         }
 
