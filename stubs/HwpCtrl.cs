@@ -405,9 +405,10 @@ namespace AxHWPCONTROLLib
                 case "BreakPage": Put(new List<Block> { new Block { Kind = "pagebreak" } }); break;
                 case "DeleteBack":
                     // One character of a line, or else the whole element, before a caret that stands between elements.
-                    Cell line = row < 0 && pos > 0 && Body[pos - 1].Kind == "p" ? Body[pos - 1].Grid[0][0] : null;
+                    if (row >= 0 || pos == 0) { break; }
+                    Cell line = Body[pos - 1].Kind == "p" ? Body[pos - 1].Grid[0][0] : null;
                     if (line != null && line.Text != "") { line.Text = line.Text.Substring(0, line.Text.Length - 1); }
-                    else if (row < 0 && pos > 0) { Body.RemoveAt(--pos); }
+                    else { Body.RemoveAt(--pos); }
                     break;
                 default: return false;
             }
@@ -459,11 +460,13 @@ namespace AxHWPCONTROLLib
 
         // ---- parameter sets of the actions and properties
 
-        static int CellWidth(Cell cell)
+        static int Number(Dictionary<string, string> attrs, string key, int fallback)
         {
-            string w;
-            return cell.Attrs.TryGetValue("Width", out w) ? int.Parse(w) : 0;
+            string v;
+            return attrs.TryGetValue(key, out v) ? int.Parse(v) : fallback;
         }
+
+        static int CellWidth(Cell cell) { return Number(cell.Attrs, "Width", 0); }
 
         /// <summary>Puts the set's plain items on the cells given, or else on every selected cell.</summary>
         void Apply(DHwpParameterSet set, IEnumerable<Cell> cells = null)
@@ -488,11 +491,8 @@ namespace AxHWPCONTROLLib
             {
                 Block table = Body[pos];
                 set.SetItem("Width", table.Grid[0].Distinct().Sum(CellWidth));
-                foreach (string k in new[] { "OutsideMarginLeft", "OutsideMarginRight" })
-                {
-                    string v;
-                    set.SetItem(k, table.Attrs.TryGetValue(k, out v) ? int.Parse(v) : 140);
-                }
+                set.SetItem("OutsideMarginLeft", Number(table.Attrs, "OutsideMarginLeft", 140));
+                set.SetItem("OutsideMarginRight", Number(table.Attrs, "OutsideMarginRight", 140));
             }
         }
 
