@@ -133,7 +133,7 @@ namespace AxHWPCONTROLLib
 
         internal List<Block> Body;
         Dictionary<string, int> page;
-        string path, format, module;
+        string path, format;
         // The caret: pos is a body index, and row and col a grid position in Body[pos], or row -1
         // when the caret stands before Body[pos]. block is a selection r0, c0, r1, c1 in Body[pos].
         int pos, row, col;
@@ -151,11 +151,7 @@ namespace AxHWPCONTROLLib
 
         public void EndInit() { }
 
-        public bool RegisterModule(string moduleType, string moduleName)
-        {
-            module = moduleType + ":" + moduleName;
-            return true;
-        }
+        public bool RegisterModule(string moduleType, string moduleName) { return true; }
 
         public void Clear(int option)
         {
