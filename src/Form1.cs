@@ -461,7 +461,14 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
         {
             try
             {
-                List<string> aa = get_page_blank_info(fromfile);
+                // fromfile is read in a control of its own, so that axHwpCtrl keeps its document.
+                List<string> aa;
+                using (AxHWPCONTROLLib.AxHwpCtrl fromctrl = new AxHWPCONTROLLib.AxHwpCtrl())
+                {
+                    fromctrl.RegisterModule("FilePathCheckDLL", modulename);
+                    fromctrl.Open(fromfile);
+                    aa = get_page_blank_info(fromctrl);
+                }
                 set_page_blank_hunit(axHwpCtrl, aa[0], aa[1], aa[2], aa[3], aa[4], aa[5], aa[6], aa[7], aa[8], aa[9]);
                 if (adj_tablewidth)
                 {
@@ -1148,8 +1155,8 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
             bookdir = bookdir + Path.DirectorySeparatorChar;
 
             bool nextwhile = false;
-            // Inserting changes the control list, so the walk restarts from HeadCtrl after each
-            // insert. The bookmark is deleted before inserting, so a restart never finds it again.
+            // Deleting changes the control list, so the walk restarts from HeadCtrl after each
+            // "#ba" bookmark. It is deleted before inserting, so a restart never finds it again.
             // A bookmark whose file is missing is also deleted, without inserting anything.
             do
             {
@@ -1175,10 +1182,9 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                             if (boolf)
                             {
                                 axHwpCtrl.Insert(bookname);
-                                    nextwhile = true;
-                                    break;
-                                
                             }
+                            nextwhile = true;
+                            break;
 
                         }
                     }
@@ -1258,6 +1264,8 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                             string bookmarkname = (string)bookmarkname2;
                             if (bookmarkname == del_bookmark)
                             {
+                                pset = (HWPCONTROLLib.DHwpParameterSet)cCrt.GetAnchorPos(0);
+                                axHwpCtrl.SetPosBySet(pset);
                                 axHwpCtrl.DeleteCtrl(cCrt);
                                 axHwpCtrl.Run("DeleteBack");
                                 if(!dellall)
@@ -1421,11 +1429,11 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                                     // face 4.
                                     if (aaa1 == "0")
                                     {
-                                        ddborder.Add(bbb);
+                                        ddborder.Add(aaa);
                                     }
                                     else
                                     {
-                                        eeborder.Add(bbb);
+                                        eeborder.Add(aaa);
                                         // A "#$9" segment lists, after its first four characters,
                                         // the fields to align. "#$99" also aligns the field that
                                         // carries it.
@@ -1446,15 +1454,15 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                                     string aaa1 = kk.ToString();
                                     if (aaa1 == "0")
                                     {
-                                        aaborder.Add(bbb);
+                                        aaborder.Add(aaa);
                                     }
                                     else if (aaa1 == "1")
                                     {
-                                        bbborder.Add(bbb);
+                                        bbborder.Add(aaa);
                                     }
                                     else if (aaa1 == "2")
                                     {
-                                        ccborder.Add(bbb);
+                                        ccborder.Add(aaa);
                                     }
                                 }
                                 else if (cc == "$$")
@@ -1462,11 +1470,11 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                                     string aaa1 = bbb[2].ToString(); ;
                                     if (aaa1 == "0")
                                     {
-                                        ddborder.Add(bbb);
+                                        ddborder.Add(aaa);
                                     }
                                     else if (aaa1 == "1")
                                     {
-                                        eeborder.Add(bbb);
+                                        eeborder.Add(aaa);
                                     }
                                 }
                             }

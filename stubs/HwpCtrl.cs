@@ -62,13 +62,11 @@ namespace HWPCONTROLLib
     {
         readonly AxHWPCONTROLLib.AxHwpCtrl ctrl;
         internal readonly AxHWPCONTROLLib.Block Block;
-        readonly int index;
 
-        internal DHwpCtrlCode(AxHWPCONTROLLib.AxHwpCtrl ctrl, AxHWPCONTROLLib.Block block, int index)
+        internal DHwpCtrlCode(AxHWPCONTROLLib.AxHwpCtrl ctrl, AxHWPCONTROLLib.Block block)
         {
             this.ctrl = ctrl;
             Block = block;
-            this.index = index;
         }
 
         public string ctrlid { get { return Block.Kind == "bookmark" ? "bokm" : "tbl"; } }
@@ -86,13 +84,13 @@ namespace HWPCONTROLLib
             }
         }
 
-        /// <summary>A deleted control still leads on to the one that followed it.</summary>
+        /// <summary>A deleted control leads nowhere.</summary>
         public DHwpCtrlCode Next
         {
             get
             {
                 int i = ctrl.Body.IndexOf(Block);
-                return ctrl.CtrlFrom(i >= 0 ? i + 1 : index);
+                return i >= 0 ? ctrl.CtrlFrom(i + 1) : null;
             }
         }
 
@@ -139,6 +137,8 @@ namespace AxHWPCONTROLLib
         int pos, row, col;
         int[] block;
         bool extend;
+        // The caret stands on the line of the control that DeleteCtrl just removed there, now empty.
+        bool emptyLine;
 
         public AxHwpCtrl()
         {
@@ -338,6 +338,7 @@ namespace AxHWPCONTROLLib
         {
             pos = at;
             row = -1;
+            emptyLine = false;
             Drop();
         }
 
@@ -400,8 +401,9 @@ namespace AxHWPCONTROLLib
                 case "TableResizeUp": Body[pos].Heights[row] -= ResizeStep; break;
                 case "BreakPage": Put(new List<Block> { new Block { Kind = "pagebreak" } }); break;
                 case "DeleteBack":
-                    // One character of a line, or else the whole element, before a caret that stands between elements.
-                    if (row >= 0 || pos == 0) { break; }
+                    // Between elements: the empty line of a control deleted at the caret, or else one
+                    // character of the line before the caret, or else the whole element before it.
+                    if (row >= 0 || pos == 0 || emptyLine) { emptyLine = false; break; }
                     Cell line = Body[pos - 1].Kind == "p" ? Body[pos - 1].Grid[0][0] : null;
                     if (line != null && line.Text != "") { line.Text = line.Text.Substring(0, line.Text.Length - 1); }
                     else { Body.RemoveAt(--pos); }
@@ -434,7 +436,7 @@ namespace AxHWPCONTROLLib
         {
             for (; i < Body.Count; i++)
             {
-                if (Body[i].Kind == "table" || Body[i].Kind == "bookmark") { return new DHwpCtrlCode(this, Body[i], i); }
+                if (Body[i].Kind == "table" || Body[i].Kind == "bookmark") { return new DHwpCtrlCode(this, Body[i]); }
             }
             return null;
         }
@@ -450,6 +452,7 @@ namespace AxHWPCONTROLLib
             int i = Body.IndexOf(ctrl.Block);
             if (i < 0) { return false; }
             Body.RemoveAt(i);
+            emptyLine = row < 0 && pos == i;
             if (pos > i) { pos--; }
             return true;
         }

@@ -47,6 +47,10 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu.Tests
             Assert.True(helper.insert_file_to_bookmark(ctrl));
             Assert.Equal("head A mid table [keep] [keep]", Body(ctrl));
             Assert.False(helper.insert_file_to_bookmark("nodir", ctrl));
+
+            ctrl.Open(Write("gap.hwp", "<bookmark name=\"#banone.hwp\" /><bookmark name=\"#baa.hwp\" />"));
+            Assert.True(helper.insert_file_to_bookmark(ctrl));
+            Assert.Equal("A", Body(ctrl));
         }
 
         [Fact]
@@ -55,6 +59,9 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu.Tests
             ctrl.Open("doc.hwp");
             Assert.True(helper.insert_file_to_bookmark("#bab.hwp", "a.hwp", "books", ctrl));
             Assert.Equal("head [#baa.hwp] mid other [#banone.hwp] [keep] [keep]", Body(ctrl));
+            // The caret stands after the inserted file, away from the bookmark to delete.
+            Assert.True(helper.delete_bookmark("#baa.hwp", false, ctrl));
+            Assert.Equal("head mid other [#banone.hwp] [keep] [keep]", Body(ctrl));
             Assert.False(helper.insert_file_to_bookmark("#bab.hwp", "a.hwp", "nodir", ctrl));
 
             ctrl.Open("doc.hwp");

@@ -12,7 +12,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu.Tests
 
         static string Directives(string file)
         {
-            return Write(file, "<table>" + Row("##0a", "##1b", "##2c", "#$0d", "$$0e", "#$5x", "$$1f", "#$99g", "g") + "</table>");
+            return Write(file, "<table>" + Row("##0a", "##1b", "##2c", "#$0d", "$$0e", "#$5x", "$$1f", "#$99g", "g", "##1m&amp;$$1n") + "</table>");
         }
 
         /// <summary>Each cell of the saved file as "field:face:fill type:fill colour:alignment".</summary>
@@ -33,7 +33,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu.Tests
             string[] expected =
             {
                 "##0a:F0:::", "##1b:F1:::", "##2c:F2:1:255:", "#$0d:F3:0::", "$$0e:F3:0::", "#$5x:F4:::", "$$1f:F4:::",
-                "#$99g:F4:::Center", "g::::Center",
+                "#$99g:F4:::Center", "g::::Center", "##1m&$$1n:F4:::",
             };
             Assert.Equal(expected, Cells("one.hwp"));
             Assert.Equal(expected, Cells("two.hwp"));

@@ -92,7 +92,17 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu.Tests
                 Assert.True(form.set_page_blank_from_file(ctrl, from, false));
                 Assert.Equal(page, helper.get_page_blank_info(ctrl));
                 Assert.Equal(new[] { 10000, 20000, 30000 }, Widths().Take(3));
+
+                // The form's own control keeps its document while fromfile is read.
+                AxHwpCtrl own = (AxHwpCtrl)form.Controls["axHwpCtrl1"];
+                own.Open(Table("own.hwp", "x"));
+                Assert.True(form.set_page_blank_from_file(own, from, false));
+                Assert.Equal(page, form.get_page_blank_info(own));
+                Assert.Contains("0_0", own.GetFieldList());
             }
+            ctrl.Open(Table("t.hwp", "x"));
+            Assert.True(helper.set_page_blank_from_file(ctrl, from, false));
+            Assert.Equal("5000", helper.get_page_blank_info(ctrl)[0]);
         }
     }
 }
