@@ -1403,12 +1403,12 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                     axHwpCtrl.RegisterModule("FilePathCheckDLL", modulename);
                     axHwpCtrl.Open(aa);
 
-                    List<string> aaborder = new List<string>();
-                    List<string> bbborder = new List<string>();
-                    List<string> ccborder = new List<string>();
-                    List<string> ddborder = new List<string>();
-                    List<string> eeborder = new List<string>();
-                    List<string> ffborder = new List<string>();
+                    List<string> face0fields = new List<string>();
+                    List<string> face1fields = new List<string>();
+                    List<string> face2fields = new List<string>();
+                    List<string> face3fields = new List<string>();
+                    List<string> face4fields = new List<string>();
+                    List<string> alignfields = new List<string>();
 
                     string alllist = axHwpCtrl.GetFieldList();
                     foreach (string aaa in alllist.Split('\x02'))
@@ -1429,21 +1429,21 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                                     // face 4.
                                     if (aaa1 == "0")
                                     {
-                                        ddborder.Add(aaa);
+                                        face3fields.Add(aaa);
                                     }
                                     else
                                     {
-                                        eeborder.Add(aaa);
+                                        face4fields.Add(aaa);
                                         // A "#$9" segment lists, after its first four characters,
                                         // the fields to align. "#$99" also aligns the field that
                                         // carries it.
                                         if (aaa1 == "9")
                                         {
-                                            if (bbb.Contains("#$99")) { ffborder.Add(aaa); }
+                                            if (bbb.Contains("#$99")) { alignfields.Add(aaa); }
                                             string bbb1 = bbb.Substring(4);
                                             foreach (string jj in bbb1.Split('^'))
                                             {
-                                                ffborder.Add(jj);
+                                                alignfields.Add(jj);
                                             }
                                         }
                                     }
@@ -1454,15 +1454,15 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                                     string aaa1 = kk.ToString();
                                     if (aaa1 == "0")
                                     {
-                                        aaborder.Add(aaa);
+                                        face0fields.Add(aaa);
                                     }
                                     else if (aaa1 == "1")
                                     {
-                                        bbborder.Add(aaa);
+                                        face1fields.Add(aaa);
                                     }
                                     else if (aaa1 == "2")
                                     {
-                                        ccborder.Add(aaa);
+                                        face2fields.Add(aaa);
                                     }
                                 }
                                 else if (cc == "$$")
@@ -1470,11 +1470,11 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                                     string aaa1 = bbb[2].ToString(); ;
                                     if (aaa1 == "0")
                                     {
-                                        ddborder.Add(aaa);
+                                        face3fields.Add(aaa);
                                     }
                                     else if (aaa1 == "1")
                                     {
-                                        eeborder.Add(aaa);
+                                        face4fields.Add(aaa);
                                     }
                                 }
                             }
@@ -1483,7 +1483,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                     // A group that is present while its face name is missing throws on the index
                     // and returns false.
                     string[] kkb = fontj.Split('レ');
-                    foreach (string bbb in aaborder)
+                    foreach (string bbb in face0fields)
                     {
                         axHwpCtrl.MoveToField(bbb);
                         axHwpCtrl.Run("TableCellBlock");
@@ -1497,7 +1497,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                         Set1.SetItem("FaceNameUser", kkb[0]);
                         axHwpCtrl.CharShape = Set1;
                     }
-                    foreach (string bbb in bbborder)
+                    foreach (string bbb in face1fields)
                     {
                         axHwpCtrl.MoveToField(bbb);
                         axHwpCtrl.Run("TableCellBlock");
@@ -1511,7 +1511,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                         Set1.SetItem("FaceNameUser", kkb[1]);
                         axHwpCtrl.CharShape = Set1;
                     }
-                    foreach (string bbb in ccborder)
+                    foreach (string bbb in face2fields)
                     {
                         axHwpCtrl.MoveToField(bbb);
                         axHwpCtrl.Run("TableCellBlock");
@@ -1550,7 +1550,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                         }
 
                     }
-                    foreach (string bbb in ddborder)
+                    foreach (string bbb in face3fields)
                     {
                         axHwpCtrl.MoveToField(bbb);
                         axHwpCtrl.Run("TableCellBlock");
@@ -1586,7 +1586,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                             Act2.Execute(Set1a);
                         }
                     }
-                    foreach (string bbb in eeborder)
+                    foreach (string bbb in face4fields)
                     {
                         axHwpCtrl.MoveToField(bbb);
                         axHwpCtrl.Run("TableCellBlock");
@@ -1602,7 +1602,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                     }
                     if (aligionj != "")
                     {
-                        foreach (string bbb in ffborder)
+                        foreach (string bbb in alignfields)
                         {
                             axHwpCtrl.MoveToField(bbb);
                             // "2", "3" and "4" pick left, center and right; any other non-empty
