@@ -152,12 +152,12 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                 Act1 = axHwpCtrl.CreateAction("TablePropertyDialog");
                 pSet = Act1.CreateSet();
                 Act1.GetDefault(pSet);
-                int dbdbw = int.Parse((pSet.Item["Width"]).ToString());
+                int tablewidth = int.Parse((pSet.Item["Width"]).ToString());
                 int outsitemarginleft = int.Parse((pSet.Item["OutsideMarginLeft"]).ToString());
                 int outsitemarginright = int.Parse((pSet.Item["OutsideMarginRight"]).ToString());
                 // The table width is reduced by the same outside margins as the page width, so
                 // their difference is what the listed cells must absorb.
-                dbdbw = dbdbw - outsitemarginleft - outsitemarginright;
+                tablewidth = tablewidth - outsitemarginleft - outsitemarginright;
                 pagewidth = pagewidth - outsitemarginleft - outsitemarginright;
 
                 //기본적인 표의 셀크기 정보 구하기
@@ -177,7 +177,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                     colwidth.Add(csw);
                     swsum = swsum + csw;
                 }
-                pagewidth = pagewidth-dbdbw+ swsum;
+                pagewidth = pagewidth-tablewidth+ swsum;
                 //비율로 재계산하여
                 List<int> result = this.conv_biyul(colwidth, pagewidth);
                 //표에 적용하기
@@ -269,10 +269,10 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                 Act1 = axHwpCtrl.CreateAction("TablePropertyDialog");
                 pSet = Act1.CreateSet();
                 Act1.GetDefault(pSet);
-                int dbdbw = int.Parse((pSet.Item["Width"]).ToString());
+                int tablewidth = int.Parse((pSet.Item["Width"]).ToString());
                 int outsitemarginleft = int.Parse((pSet.Item["OutsideMarginLeft"]).ToString());
                 int outsitemarginright = int.Parse((pSet.Item["OutsideMarginRight"]).ToString());
-                dbdbw = dbdbw - outsitemarginleft - outsitemarginright;
+                tablewidth = tablewidth - outsitemarginleft - outsitemarginright;
                 pagewidth = pagewidth - outsitemarginleft - outsitemarginright;
 
                 //기본적인 표의 셀크기 정보 구하기
@@ -290,7 +290,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                     colwidth.Add(csw);
                     swsum = swsum + csw;
                 }
-                pagewidth = pagewidth - dbdbw + swsum;
+                pagewidth = pagewidth - tablewidth + swsum;
                 //비율로 재계산하여
                 List<int> result = this.conv_biyul(colwidth, pagewidth);
                 //표에 적용하기
@@ -675,9 +675,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
 
             //savefilename 저장파일이름이 없으면 저장을 하지 않음
             if (dbarr == null || dbarr.Count == 0) { return false; }
-            // colcount is the number of data records, which is also the number of table rows
-            // built; the name does not mean columns.
-            int colcount  = dbarr.Count-1;
+            int rowcount = dbarr.Count-1;
             string bang0 = dbarr[0];
             int siwacount = bang0.Split('も').Length;
             string toFILE = hwpfile;
@@ -815,7 +813,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
             // The template must already have a second row. The step to row 1 uses TableLowerCell,
             // and only later rows are appended. After the loop, the first cell of row i is named
             // "0_i". With one record this loop does nothing.
-            for (int i = 1; i < colcount; i++)
+            for (int i = 1; i < rowcount; i++)
             {
                 string ffname = "0_" + i.ToString();
                 if (i == 1)
@@ -830,7 +828,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
             }
 
             axHwpCtrl.MoveToField("0_0");
-            for (int i = 0; i < colcount; i++)
+            for (int i = 0; i < rowcount; i++)
             {
                 string ffname = "0_" + i;
                 // A record with fewer 'も' segments than the largest mapped index throws out of
@@ -913,7 +911,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                     while (merged)
                     {
                         merged = false;
-                        for (int i = colcount - 1; i > 0; i--)
+                        for (int i = rowcount - 1; i > 0; i--)
                         {
                             ffname1 = aa + "_" + i;
                             int j = i - 1;
@@ -972,7 +970,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                     string loworigin = "";
                     // loworigin is the lowest row of that column whose field still exists after
                     // merging. It is excluded from the borders below.
-                    for (int i = colcount - 1; i >= 0; i--)
+                    for (int i = rowcount - 1; i >= 0; i--)
                     {
                         string ffname1D = ffname1 + "_" + i;
                         if (axHwpCtrl.FieldExist(ffname1D))
@@ -984,7 +982,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
 
                     // Only fields that survive merging are visited. Each one gets a thick bottom
                     // border across its whole row, and the last row is never included.
-                    for (int i = 0; i < colcount - 1; i++)
+                    for (int i = 0; i < rowcount - 1; i++)
                     {
                         string ffname1D = ffname1 + "_" + i;
                         if (axHwpCtrl.FieldExist(ffname1D) && ffname1D!=loworigin)
@@ -1073,7 +1071,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                     List<string> tablelist = new List<string>();
                     for (int j = 0; j < downnum; j++)
                     {
-                        for (int i = 0; i < colcount; i++)
+                        for (int i = 0; i < rowcount; i++)
                         {
                             string ffname1 = adjcolnumidx2 + "_" + i;
                             tablelist.Add(ffname1);
@@ -1245,11 +1243,11 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
         /// </summary>
         public bool delete_bookmark(string del_bookmark, bool dellall, AxHWPCONTROLLib.AxHwpCtrl axHwpCtrl)
         {
-            bool DEFF = false;
+            bool deleted = false;
             try{
             do
             {
-                DEFF = false;
+                deleted = false;
                 for (HWPCONTROLLib.DHwpCtrlCode cCrt = axHwpCtrl.HeadCtrl; cCrt != null; cCrt = cCrt.Next)
                 {
                     string tx = cCrt.ctrlid;
@@ -1270,7 +1268,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                                 axHwpCtrl.Run("DeleteBack");
                                 if(!dellall)
                                 {break;}
-                                DEFF = true;
+                                deleted = true;
                                 break;
 
                             }
@@ -1278,7 +1276,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                     }
                 }
             }
-            while (DEFF);
+            while (deleted);
                     return true;
         }
             catch {return false;}
