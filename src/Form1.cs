@@ -421,7 +421,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
             if (bottom >= 0) { pSubSet.SetItem("BottomMargin", bottom); }
             if (head >= 0) { pSubSet.SetItem("HeaderLen", head); }
             if (tail >= 0) { pSubSet.SetItem("FooterLen", tail); }
-            if (jabon >= 0) { pSubSet.SetItem("GutterLen", jabon); ; }
+            if (jabon >= 0) { pSubSet.SetItem("GutterLen", jabon); }
             if (Landscape == 0 || Landscape == 1) { pSubSet.SetItem("Landscape", Landscape); }
             if (PaperWidth >= 0) { pSubSet.SetItem("PaperWidth", PaperWidth); }
             if (PaperHeight >= 0) { pSubSet.SetItem("PaperHeight", PaperHeight); }
@@ -503,17 +503,16 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
             HWPCONTROLLib.DHwpParameterSet pSubSet;
             pSubSet = pset.Item["PageDef"];
             //--정보출력
-            string ss1 = (pSubSet.Item["LeftMargin"]).ToString();
-            string ss2 = (pSubSet.Item["RightMargin"]).ToString();
-            string ss3 = (pSubSet.Item["TopMargin"]).ToString();
-            string ss4 = (pSubSet.Item["BottomMargin"]).ToString();
-            string ss5 = (pSubSet.Item["HeaderLen"]).ToString();
-            string ss6 = (pSubSet.Item["FooterLen"]).ToString();
-            string ss7 = (pSubSet.Item["GutterLen"]).ToString();
-            string ss8 = (pSubSet.Item["Landscape"]).ToString();
-            string ss9 = (pSubSet.Item["PaperWidth"]).ToString();
-            string ss10 = (pSubSet.Item["PaperHeight"]).ToString();
-            aa.Add(ss1); aa.Add(ss2); aa.Add(ss3); aa.Add(ss4); aa.Add(ss5); aa.Add(ss6); aa.Add(ss7); aa.Add(ss8); aa.Add(ss9); aa.Add(ss10);
+            aa.Add((pSubSet.Item["LeftMargin"]).ToString());
+            aa.Add((pSubSet.Item["RightMargin"]).ToString());
+            aa.Add((pSubSet.Item["TopMargin"]).ToString());
+            aa.Add((pSubSet.Item["BottomMargin"]).ToString());
+            aa.Add((pSubSet.Item["HeaderLen"]).ToString());
+            aa.Add((pSubSet.Item["FooterLen"]).ToString());
+            aa.Add((pSubSet.Item["GutterLen"]).ToString());
+            aa.Add((pSubSet.Item["Landscape"]).ToString());
+            aa.Add((pSubSet.Item["PaperWidth"]).ToString());
+            aa.Add((pSubSet.Item["PaperHeight"]).ToString());
             return aa;
         }
 
@@ -597,8 +596,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
             int compsum3 = totalvalue - compsum2;
             if (compsum3 != 0)
             {
-                int rr = returnval[0] + compsum3;
-                returnval[0] = rr;
+                returnval[0] = returnval[0] + compsum3;
             }
             return returnval;
         }
@@ -678,7 +676,6 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
             int rowcount = dbarr.Count-1;
             string bang0 = dbarr[0];
             int siwacount = bang0.Split('も').Length;
-            string toFILE = hwpfile;
             try
             {
                 // The work folder is emptied on every call. The exception is ignored, so a missing
@@ -697,11 +694,10 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
             // never opened.
             for (int ki = 0; ki < 200; ki++)
             {
-                bb = "bin2\\" + toFILE + ki.ToString();
-                bool filecheck = System.IO.File.Exists(bb);
-                if (!filecheck)
+                bb = "bin2\\" + hwpfile + ki.ToString();
+                if (!System.IO.File.Exists(bb))
                 {
-                    System.IO.File.Copy(@"hdb\"+toFILE,bb,true);
+                    System.IO.File.Copy(@"hdb\"+hwpfile,bb,true);
                     break;
                 }
             }
@@ -1145,8 +1141,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
         {
             string bookdir = "hdbbook";
             if (bdir != "") { bookdir = bdir; }
-            bool direxist = System.IO.Directory.Exists(bookdir);
-            if (!direxist)
+            if (!System.IO.Directory.Exists(bookdir))
             {
                 return false;
             }
@@ -1161,23 +1156,20 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                 nextwhile = false;
             for (HWPCONTROLLib.DHwpCtrlCode cCrt = axHwpCtrl.HeadCtrl; cCrt != null; cCrt = cCrt.Next)
             {
-                string tx = cCrt.ctrlid;
-                if (tx == "bokm")
+                if (cCrt.ctrlid == "bokm")
                 {
                     HWPCONTROLLib.DHwpParameterSet pset = (HWPCONTROLLib.DHwpParameterSet)cCrt.Properties;
                     if (pset.ItemExist("CtrlData"))
                     {
                         HWPCONTROLLib.DHwpParameterSet pSubSet = pset.Item["CtrlData"];
-                        object bookmarkname2 = pSubSet.Item["Name"];
-                        string bookmarkname = (string)bookmarkname2;
+                        string bookmarkname = (string)pSubSet.Item["Name"];
                         if (bookmarkname.Length > 3 && bookmarkname.Substring(0, 3) == "#ba")
                         {
                             pset = (HWPCONTROLLib.DHwpParameterSet)cCrt.GetAnchorPos(0);
                             axHwpCtrl.SetPosBySet(pset);
                             axHwpCtrl.DeleteCtrl(cCrt);
                             string bookname = bookdir + bookmarkname.Substring(3);
-                            bool boolf = System.IO.File.Exists(bookname);
-                            if (boolf)
+                            if (System.IO.File.Exists(bookname))
                             {
                                 axHwpCtrl.Insert(bookname);
                             }
@@ -1199,8 +1191,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
         {
             string bookdir = "hdbbook";
             if (bdir != "") { bookdir = bdir; }
-            bool direxist = System.IO.Directory.Exists(bookdir);
-            if (!direxist)
+            if (!System.IO.Directory.Exists(bookdir))
             {
                 return false;
             }
@@ -1209,15 +1200,13 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
             {
                 for (HWPCONTROLLib.DHwpCtrlCode cCrt = axHwpCtrl.HeadCtrl; cCrt != null; cCrt = cCrt.Next)
                 {
-                    string tx = cCrt.ctrlid;
-                    if (tx == "bokm")
+                    if (cCrt.ctrlid == "bokm")
                     {
                         HWPCONTROLLib.DHwpParameterSet pset = (HWPCONTROLLib.DHwpParameterSet)cCrt.Properties;
                         if (pset.ItemExist("CtrlData"))
                         {
                             HWPCONTROLLib.DHwpParameterSet pSubSet = pset.Item["CtrlData"];
-                            object bookmarkname2 = pSubSet.Item["Name"];
-                            string bookmarkname = (string)bookmarkname2;
+                            string bookmarkname = (string)pSubSet.Item["Name"];
                             if (bookmarkname == bmarkname)
                             {
                                 pset = (HWPCONTROLLib.DHwpParameterSet)cCrt.GetAnchorPos(0);
@@ -1250,16 +1239,14 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                 deleted = false;
                 for (HWPCONTROLLib.DHwpCtrlCode cCrt = axHwpCtrl.HeadCtrl; cCrt != null; cCrt = cCrt.Next)
                 {
-                    string tx = cCrt.ctrlid;
-                    if (tx == "bokm")
+                    if (cCrt.ctrlid == "bokm")
                     {
 
                         HWPCONTROLLib.DHwpParameterSet pset = (HWPCONTROLLib.DHwpParameterSet)cCrt.Properties;
                         if (pset.ItemExist("CtrlData"))
                         {
                             HWPCONTROLLib.DHwpParameterSet pSubSet = pset.Item["CtrlData"];
-                            object bookmarkname2 = pSubSet.Item["Name"];
-                            string bookmarkname = (string)bookmarkname2;
+                            string bookmarkname = (string)pSubSet.Item["Name"];
                             if (bookmarkname == del_bookmark)
                             {
                                 pset = (HWPCONTROLLib.DHwpParameterSet)cCrt.GetAnchorPos(0);
@@ -1420,8 +1407,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                                 string cc = bbb.Substring(0, 2);
                                 if (cc == "#$")
                                 {
-                                    char kk = bbb[2];
-                                    string aaa1 = kk.ToString();
+                                    string aaa1 = bbb[2].ToString();
                                     // Font groups: "##0", "##1" and "##2" use faces 0, 1 and 2.
                                     // "#$0" and "$$0" use face 3. Other "#$" codes and "$$1" use
                                     // face 4.
@@ -1448,8 +1434,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                                 }
                                 else if (cc == "##")
                                 {
-                                    char kk = bbb[2];
-                                    string aaa1 = kk.ToString();
+                                    string aaa1 = bbb[2].ToString();
                                     if (aaa1 == "0")
                                     {
                                         face0fields.Add(aaa);
@@ -1465,7 +1450,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                                 }
                                 else if (cc == "$$")
                                 {
-                                    string aaa1 = bbb[2].ToString(); ;
+                                    string aaa1 = bbb[2].ToString();
                                     if (aaa1 == "0")
                                     {
                                         face3fields.Add(aaa);
@@ -1485,7 +1470,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                     {
                         axHwpCtrl.MoveToField(bbb);
                         axHwpCtrl.Run("TableCellBlock");
-                        HWPCONTROLLib.DHwpParameterSet Set1 = (HWPCONTROLLib.DHwpParameterSet)axHwpCtrl.CharShape;
+                        HWPCONTROLLib.DHwpParameterSet Set1 = axHwpCtrl.CharShape;
                         Set1.SetItem("FaceNameHangul", kkb[0]);
                         Set1.SetItem("FaceNameLatin", kkb[0]);
                         Set1.SetItem("FaceNameHanja", kkb[0]);
@@ -1499,7 +1484,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                     {
                         axHwpCtrl.MoveToField(bbb);
                         axHwpCtrl.Run("TableCellBlock");
-                        HWPCONTROLLib.DHwpParameterSet Set1 = (HWPCONTROLLib.DHwpParameterSet)axHwpCtrl.CharShape;
+                        HWPCONTROLLib.DHwpParameterSet Set1 = axHwpCtrl.CharShape;
                         Set1.SetItem("FaceNameHangul", kkb[1]);
                         Set1.SetItem("FaceNameLatin", kkb[1]);
                         Set1.SetItem("FaceNameHanja", kkb[1]);
@@ -1513,7 +1498,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                     {
                         axHwpCtrl.MoveToField(bbb);
                         axHwpCtrl.Run("TableCellBlock");
-                        HWPCONTROLLib.DHwpParameterSet Set1 = (HWPCONTROLLib.DHwpParameterSet)axHwpCtrl.CharShape;
+                        HWPCONTROLLib.DHwpParameterSet Set1 = axHwpCtrl.CharShape;
                         Set1.SetItem("FaceNameHangul", kkb[2]);
                         Set1.SetItem("FaceNameLatin", kkb[2]);
                         Set1.SetItem("FaceNameHanja", kkb[2]);
@@ -1552,7 +1537,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                     {
                         axHwpCtrl.MoveToField(bbb);
                         axHwpCtrl.Run("TableCellBlock");
-                        HWPCONTROLLib.DHwpParameterSet Set1 = (HWPCONTROLLib.DHwpParameterSet)axHwpCtrl.CharShape;
+                        HWPCONTROLLib.DHwpParameterSet Set1 = axHwpCtrl.CharShape;
                         Set1.SetItem("FaceNameHangul", kkb[3]);
                         Set1.SetItem("FaceNameLatin", kkb[3]);
                         Set1.SetItem("FaceNameHanja", kkb[3]);
@@ -1588,7 +1573,7 @@ namespace dravalio.schoolmaster.hwpctrl_hamsu
                     {
                         axHwpCtrl.MoveToField(bbb);
                         axHwpCtrl.Run("TableCellBlock");
-                        HWPCONTROLLib.DHwpParameterSet Set1 = (HWPCONTROLLib.DHwpParameterSet)axHwpCtrl.CharShape;
+                        HWPCONTROLLib.DHwpParameterSet Set1 = axHwpCtrl.CharShape;
                         Set1.SetItem("FaceNameHangul", kkb[4]);
                         Set1.SetItem("FaceNameLatin", kkb[4]);
                         Set1.SetItem("FaceNameHanja", kkb[4]);
